@@ -57,14 +57,15 @@ namespace UnityEngine
 			frame++;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			foreach (Behaviour b in Live<Behaviour>())
+			Component[] live = Live();
+			foreach (Behaviour b in live.OfType<Behaviour>())
 				if (b.enabled && !b.started && b.gameObject.active && b)
 				{
 					b.started = true;
 					Call(b, "Start", null, false);
 				}
-			Triggers();
-			foreach (Behaviour b in Live<Behaviour>())
+			Triggers(live.OfType<Collider>());
+			foreach (Behaviour b in live.OfType<Behaviour>())
 				if (b.enabled && b.started && b.gameObject.active && b) Call(b, "Update", null, false);
 			foreach (Coroutine c in routines.ToArray())
 				if (!c.done && c.owner && (c.wakeFrame != 0 ? frame >= c.wakeFrame : Time.time >= c.wakeTime - 1e-4f)) Resume(c);
@@ -157,9 +158,9 @@ namespace UnityEngine
 			return t.gameObject;
 		}
 
-		static IEnumerable<T> Live<T>() where T : Component
+		static Component[] Live()
 		{
-			return objects.ToArray().Where(go => go && go.active).SelectMany(go => go.components.OfType<T>().ToArray());
+			return objects.Where(go => go.active).SelectMany(go => go.components).ToArray();
 		}
 
 		static void Wake(GameObject go)
@@ -313,9 +314,9 @@ namespace UnityEngine
 		}
 
 		// Sphere triggers: sorted on x so that only neighbours are measured.
-		static void Triggers()
+		static void Triggers(IEnumerable<Collider> colliders)
 		{
-			Collider[] all = Live<Collider>().OrderBy(c => c.transform.position.x - c.radius).ToArray();
+			Collider[] all = colliders.OrderBy(c => c.transform.position.x - c.radius).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Length; i++)
 			{

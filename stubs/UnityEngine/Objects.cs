@@ -81,13 +81,15 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public T AddComponent<T>() where T : Component, new()
+		public Component AddComponent(Type type)
 		{
-			T c = new T();
+			Component c = (Component)Activator.CreateInstance(type);
 			c.go = this;
 			components.Add(c);
 			return c;
 		}
+
+		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 
 		public Component GetComponent(Type type)
 		{
