@@ -29,7 +29,10 @@ public static class Scenes
 		menuRollingEnemies rolling = menu.GetComponent<menuRollingEnemies>();
 		rolling.ships = new Transform[3];
 		for (int i = 0; i < 3; i++)
+		{
 			rolling.ships[i] = Make("menuShip" + i, null, typeof(Renderer)).transform;
+			rolling.ships[i].position = new Vector3(-300 + 200 * i, 40 * i, -500);
+		}
 		m.titleCubePrefab = Engine.Prefab(Make("titleCube", null, typeof(Renderer))).transform;
 		foreach (FieldInfo f in typeof(menuSelector).GetFields())
 		{
@@ -231,8 +234,9 @@ public static class Scenes
 		case "button": ZeemoteInput.Press(w[1], int.Parse(w[2]), w[3] == "1"); return;
 		case "show": Console.Write(Engine.Describe()); return;
 		}
-		if (named == null) { Console.WriteLine("No active object named " + (w.Length > 1 ? w[1] : "?")); return; }
-		switch (w[0])
+		if (w[0] != "click" && w[0] != "select" && w[0] != "slide" && w[0] != "send") Console.WriteLine("Unknown command " + w[0]);
+		else if (named == null) Console.WriteLine("No active object named " + (w.Length > 1 ? w[1] : ""));
+		else switch (w[0])
 		{
 		case "click": named.SendMessage("OnClick"); break;
 		case "select": named.GetComponent<UIPopupList>().selection = w[2]; break;
@@ -241,7 +245,6 @@ public static class Scenes
 			if (w.Length > 3) named.SendMessage(w[2], Value(w[3]));
 			else named.SendMessage(w[2]);
 			break;
-		default: Console.WriteLine("Unknown command " + w[0]); break;
 		}
 	}
 

@@ -18,6 +18,9 @@ public static class ZeemoteInput
 	static List<Controller> found = new List<Controller>();
 	static Dictionary<int, Controller> connected = new Dictionary<int, Controller>();
 	static Dictionary<int, int> errors = new Dictionary<int, int>();
+	static Dictionary<int, Controller> connecting = new Dictionary<int, Controller>();
+	static Dictionary<int, float> connectedAt = new Dictionary<int, float>();
+	const float connectTime = 1;
 
 	public static bool SetupPlugin() { return true; }
 
@@ -31,27 +34,49 @@ public static class ZeemoteInput
 
 	public static string[] GetControllerNameList() { return found.ConvertAll(c => c.name).ToArray(); }
 
-	// Done by the next frame; null when there is no such controller to connect.
+	// A connection takes a second to come up; null when there is no such controller to connect.
 	public static YieldInstruction ConnectControllerAsync(int id, int index)
 	{
 		if (index < 0 || index >= found.Count) return null;
-		connected[id] = found[index];
-		errors[id] = found[index].dropped ? 1 : 0;
-		return new YieldInstruction();
+		connecting[id] = found[index];
+		connectedAt[id] = Time.time + connectTime;
+		return new WaitForSeconds(connectTime);
 	}
 
-	// Null when that id is not connected.
+	// Done by the next frame; null when that id is not connected.
 	public static YieldInstruction DisconnectControllerAsync(int id)
 	{
+		Settle();
 		if (!connected.Remove(id)) return null;
 		errors[id] = 0;
 		return new YieldInstruction();
 	}
 
-	public static int GetError(int id) { return errors.ContainsKey(id) ? errors[id] : 0; }
+	static void Settle()
+	{
+		foreach (int id in new List<int>(connecting.Keys))
+			if (Time.time >= connectedAt[id] - 1e-4f)
+			{
+				connected[id] = connecting[id];
+				errors[id] = connecting[id].dropped ? 1 : 0;
+				connecting.Remove(id);
+			}
+	}
+
+	public static int GetError(int id)
+	{
+		Settle();
+		return errors.ContainsKey(id) ? errors[id] : 0;
+	}
+
 	public static int GetButtonCount(int id) { return connected[id].buttons.Length; }
 	public static int GetJoystickCount(int id) { return connected[id].sticks; }
-	public static bool IsUnexpectedDisconnect(int id) { return connected.ContainsKey(id) && connected[id].dropped; }
+	public static bool IsUnexpectedDisconnect(int id)
+	{
+		Settle();
+		return connected.ContainsKey(id) && connected[id].dropped;
+	}
+
 	public static float GetX(int id, int stick) { return Live(id) ? connected[id].x[stick] : 0; }
 	public static float GetY(int id, int stick) { return Live(id) ? connected[id].y[stick] : 0; }
 	public static bool GetButton(int id, int button) { return Live(id) && connected[id].buttons[button]; }
@@ -82,6 +107,7 @@ public static class ZeemoteInput
 		attached.Clear();
 		found.Clear();
 		connected.Clear();
+		connecting.Clear();
 		errors.Clear();
 	}
 
