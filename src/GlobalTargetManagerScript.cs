@@ -30,6 +30,8 @@ public class GlobalTargetManagerScript : MonoBehaviour
 	public void Awake()
 	{
 		settings = (globalSettings)GameObject.Find("globalSettings").GetComponent(typeof(globalSettings));
+		// The menu fades the volume out before loading a level.
+		AudioListener.volume = settings.GetVolumeLevel();
 	}
 
 	public void Update()
