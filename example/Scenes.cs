@@ -105,7 +105,7 @@ public static class Scenes
 
 		GameObject ship = Make("hoverShip", null, typeof(Renderer), typeof(Collider), typeof(playerMainScript));
 		ship.tag = "Player";
-		ship.GetComponent<Collider>().radius = 6;
+		ship.GetComponent<Collider>().radius = 10;
 		playerMainScript player = ship.GetComponent<playerMainScript>();
 		player.shield = Make("shield", ship.transform, typeof(Renderer));
 		player.shield.active = false;
