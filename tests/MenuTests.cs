@@ -75,9 +75,11 @@ public class MenuTests
 	[Fact]
 	public void ATieIsPlacedBelowTheEqualScoreAndZeroNeverEnters()
 	{
-		AfterGame(3, false, 300, prefs: new[] { "prefsScore0-3=500", "prefsScore1-3=300", "prefsScore2-3=100" });
+		AfterGame(3, false, 300, kills: 9, prefs: new[] { "prefsScore0-3=500", "prefsScore1-3=300", "prefsDestroyed1-3=5", "prefsScore2-3=100" });
 		Assert.Equal("New high score! 300", Text("gLabel_Title1"));
 		Assert.Equal(new[] { 500, 300, 300, 100, 0 }, Table());
+		Assert.Equal("5", Text("gLabel_Kills1"));
+		Assert.Equal("9", Text("gLabel_Kills2"));
 		AfterGame(3, false, 0);
 		Assert.Equal("Final score: 0", Text("gLabel_Title1"));
 		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, Table());
