@@ -27,7 +27,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Escape, Home, Menu }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -57,7 +57,7 @@ namespace UnityEngine
 		public static int secondaryTouchHeight { get { return Engine.rearHeight; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { OSXEditor, WindowsPlayer, IPhonePlayer, Android }
 
 	public static class Application
 	{
@@ -112,7 +112,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+		public static string[] names = { "Low", "Medium", "Normal", "High", "Ultra" };
 	}
 
 	// Kept in a file in the working directory: read at first use, written by Save.
