@@ -254,8 +254,10 @@ public static class Scenes
 	{
 		bool b;
 		int i;
+		float f;
 		if (bool.TryParse(s, out b)) return b;
 		if (int.TryParse(s, out i)) return i;
-		return Number(s);
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+		return s;
 	}
 }
