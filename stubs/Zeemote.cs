@@ -55,7 +55,7 @@ public static class ZeemoteInput
 	static void Settle()
 	{
 		foreach (int id in new List<int>(connecting.Keys))
-			if (Time.time >= connectedAt[id] - 1e-4f)
+			if (Engine.Due(connectedAt[id]))
 			{
 				connected[id] = connecting[id];
 				errors[id] = connecting[id].dropped ? 1 : 0;

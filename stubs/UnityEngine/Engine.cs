@@ -68,7 +68,7 @@ namespace UnityEngine
 			foreach (Behaviour b in live.OfType<Behaviour>())
 				if (b.enabled && b.started && b.gameObject.active && b) Call(b, "Update", null, false);
 			foreach (Coroutine c in routines.ToArray())
-				if (!c.done && c.owner && (c.wakeFrame != 0 ? frame >= c.wakeFrame : Time.time >= c.wakeTime - 1e-4f)) Resume(c);
+				if (!c.done && c.owner && (c.wakeFrame != 0 ? frame >= c.wakeFrame : Due(c.wakeTime))) Resume(c);
 			routines.RemoveAll(c => c.done || !c.owner);
 			foreach (GameObject go in destroyQueue.ToArray()) Destroy(go);
 			destroyQueue.Clear();
@@ -84,6 +84,9 @@ namespace UnityEngine
 				LoadLevel(name);
 			}
 		}
+
+		// Whether that much game time has passed; a frame's rounding does not count against it.
+		internal static bool Due(float time) { return Time.time >= time - 1e-4f; }
 
 		public static void Run(float seconds)
 		{
@@ -189,6 +192,7 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CloneTree(source, map);
 			copy.name = source.name + "(Clone)";
+			Func<object, object> remap = v => v is Object && map.ContainsKey((Object)v) ? map[(Object)v] : v;
 			foreach (Object o in map.Values.ToArray())
 			{
 				if (!(o is Component) || o is Transform) continue;
@@ -196,14 +200,13 @@ namespace UnityEngine
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						object v = f.GetValue(o);
-						if (v is Object && map.ContainsKey((Object)v)) f.SetValue(o, map[(Object)v]);
-						else if (v is Object[])
+						if (v is Object[])
 						{
 							Array a = (Array)((Array)v).Clone();
-							for (int i = 0; i < a.Length; i++)
-								if (a.GetValue(i) is Object && map.ContainsKey((Object)a.GetValue(i))) a.SetValue(map[(Object)a.GetValue(i)], i);
+							for (int i = 0; i < a.Length; i++) a.SetValue(remap(a.GetValue(i)), i);
 							f.SetValue(o, a);
 						}
+						else f.SetValue(o, remap(v));
 					}
 			}
 			copy.transform.position = position;
