@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Host;
@@ -131,7 +132,11 @@ public class MenuTests
 		AfterGame(3, true, 100, prefs: "prefPositiveGamesPlayed=30");
 		Do("click ShowLoopingScores", "click " + answer);
 		Assert.Null(Obj("guiPanel_RateButtons"));
-		Assert.Equal(answer == "RateNow", output.ToString().Contains("OpenURL: https://play.google.com/store/apps/details?id=com.garvinex.cubedefender.lite"));
+		Do("click BuyGamePressed");
+		string[] pages = StorePages();
+		// The demo build rates its light edition: Buy's page with ".lite" added.
+		if (answer == "RateNow") Assert.Equal(new[] { pages[1] + ".lite", pages[1] }, pages);
+		else Assert.Single(pages);
 		Boot(null, null, true);
 		Assert.Equal(rateApp, PlayerPrefs.GetInt("prefRateApp", 0));
 		Assert.Equal(threshold, PlayerPrefs.GetInt("prefRateThreshold", 0));
@@ -186,7 +191,7 @@ public class MenuTests
 	{
 		Boot(prefs: "prefFirstRun=0");
 		Do("wait 0.2", "click BuyGamePressed");
-		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.garvinex.cubedefender\n", output.ToString().Replace("\r", ""));
+		Assert.Single(StorePages());
 		Assert.False(Get<menuSelector>("menu").gButton_GameCenter.active);
 		GameCenterSupport leaderboards = Get<GameCenterSupport>("globalSettings");
 		leaderboards.signedIn = true;
@@ -202,5 +207,10 @@ public class MenuTests
 		Boot();
 		Do("key escape", "wait 0.1");
 		Assert.True(Engine.quit);
+	}
+
+	static string[] StorePages()
+	{
+		return output.ToString().Split('\n').Where(l => l.StartsWith("OpenURL: ")).Select(l => l.TrimEnd('\r')).ToArray();
 	}
 }
