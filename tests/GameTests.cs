@@ -199,6 +199,21 @@ public class GameTests
 		Do("wait 0.6");
 		Assert.Equal(0, Shown("textLabel2"));
 	}
+
+	[Fact]
+	public void ALabelHandedOutAgainWhileItShowsIsTakenOverByTheNewScore()
+	{
+		StartCountdown();
+		ingameLabelPoolManager labels = Get<ingameLabelPoolManager>("GlobalManager");
+		for (int i = 0; i < 10; i++) labels.ShowScore(Vector3.zero, 100 + i, false);
+		Do("wait 0.5");
+		labels.ShowScore(new Vector3(0, 50, 0), 7, false);
+		Do("wait 0.7");
+		Assert.Equal(1, Shown("textLabel0"));
+		Assert.InRange(Obj("textLabel0").transform.position.y, 63f, 65.5f);
+		Do("wait 0.4");
+		Assert.Equal(0, Shown("textLabel0"));
+	}
 }
 
 public class Probe : MonoBehaviour
