@@ -210,10 +210,19 @@ public static class Scenes
 		return button;
 	}
 
+	// A line that cannot be carried out says why in one line, and the run goes on.
 	public static void Command(string line)
 	{
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
+		try { Carry(w); }
+		catch (IndexOutOfRangeException) { Console.WriteLine("Missing or out-of-range argument: " + line); }
+		catch (NullReferenceException) { Console.WriteLine(w[1] + " is no " + (w[0] == "select" ? "popup list" : w[0] == "slide" ? "slider" : "attached controller")); }
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException) { Console.WriteLine(e.Message); }
+	}
+
+	static void Carry(string[] w)
+	{
 		GameObject named = w.Length > 1 ? GameObject.Find(w[1]) : null;
 		switch (w[0])
 		{
@@ -232,6 +241,7 @@ public static class Scenes
 		case "controller": ZeemoteInput.Attach(w[1], int.Parse(w[2])); return;
 		case "stick": ZeemoteInput.Move(w[1], int.Parse(w[2]), Number(w[3]), Number(w[4])); return;
 		case "button": ZeemoteInput.Press(w[1], int.Parse(w[2]), w[3] == "1"); return;
+		case "drop": ZeemoteInput.Drop(w[1]); return;
 		case "show": Console.Write(Engine.Describe()); return;
 		}
 		if (w[0] != "click" && w[0] != "select" && w[0] != "slide" && w[0] != "send") Console.WriteLine("Unknown command " + w[0]);

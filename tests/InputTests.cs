@@ -102,8 +102,7 @@ public class InputTests
 		Vector3 stopped = Ship;
 		Do("wait 0.3");
 		Assert.Equal(stopped, Ship);
-		ZeemoteInput.Drop("zee");
-		Do("wait 0.05");
+		Do("drop zee", "wait 0.05");
 		Assert.False(Get<inputZeemote>("inputControllers").enabled);
 	}
 

@@ -169,7 +169,7 @@ public class MenuTests
 		Do("controller zee 2", "wait 1.5", "click OptionPanelActive", "click UpdateGamepadDetails");
 		Assert.Equal("zee\nJoystick 0", Text("gLabel_MoveDesc"));
 		Assert.Equal("zee\nJoystick 1", Text("gLabel_FireDesc"));
-		ZeemoteInput.Drop("zee");
+		Do("drop zee");
 		Do("controller solo 1", "click RescanGamepad");
 		Assert.Equal("Scanning...", Text("gLabel_MoveDesc"));
 		Do("wait 1.5");
