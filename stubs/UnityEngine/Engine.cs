@@ -68,13 +68,13 @@ namespace UnityEngine
 			foreach (Behaviour b in live.OfType<Behaviour>())
 				if (b.enabled && b.started && b.gameObject.active && b) Call(b, "Update", null, false);
 			foreach (Coroutine c in routines.ToArray())
-				if (!c.done && c.owner && (c.wakeFrame != 0 ? frame >= c.wakeFrame : Due(c.wakeTime))) Resume(c);
+				if (!c.done && c.owner && (c.waitFor == null || c.waitFor.done) && (c.wakeFrame != 0 ? frame >= c.wakeFrame : Due(c.wakeTime))) Resume(c);
 			routines.RemoveAll(c => c.done || !c.owner);
 			foreach (GameObject go in destroyQueue.ToArray()) Destroy(go);
 			destroyQueue.Clear();
 			foreach (List<Touch> list in new[] { touches, rearTouches })
 			{
-				list.RemoveAll(t => t.phase == TouchPhase.Ended);
+				list.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 				for (int i = 0; i < list.Count; i++) list[i] = new Touch(list[i].fingerId, TouchPhase.Stationary, list[i].position);
 			}
 			if (pendingLevel != null)
@@ -312,6 +312,8 @@ namespace UnityEngine
 				return;
 			}
 			WaitForSeconds wait = c.routine.Current as WaitForSeconds;
+			// A yielded coroutine is waited for until it ends.
+			c.waitFor = c.routine.Current as Coroutine;
 			c.wakeFrame = wait == null ? frame + 1 : 0;
 			c.wakeTime = wait == null ? 0 : Time.time + wait.seconds;
 		}

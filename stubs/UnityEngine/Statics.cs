@@ -27,7 +27,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Escape, Home, Menu }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
@@ -103,6 +103,7 @@ namespace UnityEngine
 		internal bool done;
 		internal int wakeFrame;
 		internal float wakeTime;
+		internal Coroutine waitFor;
 	}
 
 	public static class AudioListener
