@@ -92,10 +92,7 @@ public class gamepadManager : MonoBehaviour
 			if (unexpectedDisc2 || unexpectedDisc1)
 			{
 				if (Debug.isDebugBuild) Debug.Log("Controller was disconnected unexpectedly..");
-				// Both coroutines start in the same frame; FindControllers sets scanLock right
-				// away, so DisconnectControllers, which resumes later, is not blocked by it.
-				StartCoroutine_Auto(DisconnectControllers());
-				StartCoroutine_Auto(FindControllers(null));
+				StartCoroutine_Auto(DisconnectThenFind(null));
 			}
 		}
 	}
@@ -222,7 +219,9 @@ public class gamepadManager : MonoBehaviour
 					if (ZeemoteInput.GetError(controllerFire) != 0 && Debug.isDebugBuild) Debug.LogWarning("Error disconnecting controller");
 				}
 			}
-			// Every slot is reset to -1, even if a disconnect reported an error.
+			// Every slot is reset to -1 and the gamepad is off, even if a disconnect reported an
+			// error.
+			useGamepad = false;
 			controllerMove = -1;
 			controllerFire = -1;
 			controllerMoveIdx = -1;
@@ -235,7 +234,13 @@ public class gamepadManager : MonoBehaviour
 	public virtual void Rescan(GameObject notifier)
 	{
 		StopBackgroundScan();
-		StartCoroutine_Auto(DisconnectControllers());
+		StartCoroutine_Auto(DisconnectThenFind(notifier));
+	}
+
+	public virtual IEnumerator DisconnectThenFind(GameObject notifier)
+	{
+		// The scan waits for the disconnect, so the reset to -1 can't land on what the scan found.
+		yield return StartCoroutine_Auto(DisconnectControllers());
 		StartCoroutine_Auto(FindControllers(notifier));
 	}
 

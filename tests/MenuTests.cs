@@ -175,6 +175,9 @@ public class MenuTests
 		Do("wait 1.5");
 		Assert.Equal("solo\nJoystick 0", Text("gLabel_MoveDesc"));
 		Assert.Equal("solo\nButtons A and B", Text("gLabel_FireDesc"));
+		Do("drop solo", "click RescanGamepad", "wait 0.1");
+		Assert.Equal("", Text("gLabel_MoveDesc"));
+		Assert.False(Get<gamepadManager>("globalSettings").GamepadEnabled());
 	}
 
 	[Fact]
