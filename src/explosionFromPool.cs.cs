@@ -262,7 +262,7 @@ public class explosionFromPool : MonoBehaviour
 		if(useDetails)
 		{
 			movementVec[8] = new Vector3 ( 0, 1.25f,  -3.45f );
-			movementVec[9] = new Vector3 ( 0, 1.25f,  -.45f );
+			movementVec[9] = new Vector3 ( 0, 1.25f,  3.45f );
 			movementVec[10] = new Vector3 ( -3.45f, 1.25f,  0 );
 			movementVec[11] = new Vector3 ( 3.45f, 1.25f,  0 );
 
@@ -285,7 +285,7 @@ public class explosionFromPool : MonoBehaviour
 		if(useUltra)
 		{
 			movementVec[16] = new Vector3 ( 0, 1.25f,  -3.45f );
-			movementVec[17] = new Vector3 ( 0, 1.25f,  -.45f );
+			movementVec[17] = new Vector3 ( 0, 1.25f,  3.45f );
 			movementVec[18] = new Vector3 ( -3.45f, 1.25f,  0 );
 			movementVec[19] = new Vector3 ( 3.45f, 1.25f,  0 );
 
@@ -498,7 +498,9 @@ public class explosionFromPool : MonoBehaviour
 		moveDecay = 1.2f;
 		
 		enabled = true;
-		// Fallback end after three seconds in case the shrink test hasn't fired.
+		// Fallback end after three seconds in case the shrink test hasn't fired. The previous
+		// use's fallback is stopped first, so it can't end this one early.
+		StopCoroutine("SelfExpire");
 		StartCoroutine("SelfExpire");
 		// Lerp clamps explodeSize to 0-1. For example, size 0.5 gives volume 0.3, and size 1 or
 		// more gives 0.6.
@@ -548,12 +550,13 @@ public class explosionFromPool : MonoBehaviour
 		moveDecay = 1.2f;
 		
 		enabled = true;
+		StopCoroutine("SelfExpire");
 		StartCoroutine("SelfExpire");
 		}catch (System.Exception){}
 	}
 	
 	/// <summary>
-	/// Started by name so that StopCoroutine("SelfExpire") could target it.
+	/// Started by name so that StopCoroutine("SelfExpire") can target it.
 	/// </summary>
 	public IEnumerator SelfExpire()
 	{
@@ -565,7 +568,7 @@ public class explosionFromPool : MonoBehaviour
 	{
 		for(byte i = 0; i < numFrags; i ++)
 		{
-			Destroy(flares[i]);
+			if(flares[i] != null) Destroy(flares[i].gameObject);
 			trans[i] = null;
 		}
 	}

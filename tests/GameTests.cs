@@ -172,6 +172,18 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AReusedExplosionIsNotEndedByItsEarlierUsesTimer()
+	{
+		StartCountdown();
+		explosionPoolManager pool = Get<explosionPoolManager>("GlobalManager");
+		for (int i = 0; i < 10; i++) pool.CreateExplosion(3, Vector3.zero, Quaternion.identity, true);
+		Do("wait 2.9");
+		pool.CreateExplosion(3, Vector3.zero, Quaternion.identity, true);
+		Do("wait 0.2");
+		Assert.Equal(16, Shown("flare(Clone)"));
+	}
+
+	[Fact]
 	public void LowerQualityAndSmallExplosionsShowFewerFlares()
 	{
 		StartCountdown(prefs: "prefQuality=0");
