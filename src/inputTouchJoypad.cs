@@ -179,7 +179,7 @@ public class inputTouchJoypad : MonoBehaviour{
 					}
 				}
 			}
-			else if(touch.phase == TouchPhase.Ended){
+			else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled){
 				//Check which one has ended then reset that stick position
 				
 				if(touch.fingerId == leftId){
@@ -238,7 +238,7 @@ public class inputTouchJoypad : MonoBehaviour{
 		if(stickInfo.phase == TouchPhase.Began){
 			SetLeftSprites(stickInfo.position);
 		}
-		else if(stickInfo.phase == TouchPhase.Ended){
+		else if(stickInfo.phase == TouchPhase.Ended || stickInfo.phase == TouchPhase.Canceled){
 			leftPad.active = false;
 			
 			stickA = new UnityEngine.Vector2(0, 0);
@@ -273,7 +273,7 @@ public class inputTouchJoypad : MonoBehaviour{
 		if(stickInfo.phase == TouchPhase.Began){
 			SetRightSprites(stickInfo.position);
 		}
-		else if(stickInfo.phase == TouchPhase.Ended){
+		else if(stickInfo.phase == TouchPhase.Ended || stickInfo.phase == TouchPhase.Canceled){
 			rightPad.active = false;
 			
 			stickB = new UnityEngine.Vector2(0, 0);

@@ -42,6 +42,11 @@ public class InputTests
 		Do("wait 0.3");
 		Assert.Equal(stopped, Ship);
 		Assert.Null(Obj("leftPad"));
+		Do("touch 2 began 200 240", "wait 0.05", "touch 2 moved 200 300", "wait 0.1", "touch 2 canceled 200 300", "wait 0.05");
+		stopped = Ship;
+		Do("wait 0.3");
+		Assert.Equal(stopped, Ship);
+		Assert.Null(Obj("leftPad"));
 		Do("key escape", "wait 0.1", "key", "wait 0.6");
 		Assert.NotNull(Obj("menu"));
 		Assert.False(Settings.previousWin);
