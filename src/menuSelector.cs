@@ -300,11 +300,11 @@ public class menuSelector : MonoBehaviour
 			{
 				
 				// The scan runs from the bottom slot upward and keeps overwriting, so it ends on
-				// the highest slot the score beats or ties. Against 500,300,100,0,0 a score of 300
-				// gives slot 1.
+				// the highest slot the score beats. Against 500,300,100,0,0 a score of 300 gives
+				// slot 2, where the insertion below puts it.
 				for (i=numHighScores-1;i>=0;i--)
 				{
-					if (lastScore >= scoreTable[modeSelected,i])
+					if (lastScore > scoreTable[modeSelected,i])
 					{
 						playerScoreInTable = i;
 					}
@@ -339,8 +339,8 @@ public class menuSelector : MonoBehaviour
 			// with their score.
 			for (i=0;i<numHighScores;i++)
 			{
-				// A strict greater-than here places a tie below the existing equal score, while
-				// the placement scan above treats ties as reaching that slot.
+				// A strict greater-than here places a tie below the existing equal score, as the
+				// placement scan above does.
 				if (lastScore > scoreTable[modeSelected,i])
 				{
 					tempScore = scoreTable[modeSelected,i];
@@ -767,13 +767,12 @@ public class menuSelector : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The value is compared against the English word, while the popup items hold text from
-	/// LanguageManager.
+	/// The value is compared against the popup items' text from LanguageManager.
 	/// </summary>
 	public new void OnMusicSelectorChange(string selected)
 	{
 		if (!optionPanelActive) return;
-		if (selected.Equals("On"))
+		if (selected.Equals(LanguageManager.GetText("GUI_on")))
 		{
 			if (globSettings != null)
 				globSettings.SetMusicEnabled(true);
@@ -790,26 +789,26 @@ public class menuSelector : MonoBehaviour
 	public new void OnCameraShakeChange(string selected)
 	{
 		if (!optionPanelActive) return;
-		if (selected.Equals("High"))
+		if (selected.Equals(LanguageManager.GetText("GUI_high")))
 		    globSettings.SetCameraShake(2);
-		else if (selected.Equals("Low"))
+		else if (selected.Equals(LanguageManager.GetText("GUI_low")))
 			globSettings.SetCameraShake(1);
-		else if (selected.Equals("Off"))
+		else if (selected.Equals(LanguageManager.GetText("GUI_off")))
 			globSettings.SetCameraShake(0);
 	}
 	
 	public new void OnQualityChange(string selected)
 	{
 		if (!optionPanelActive) return;
-		if (selected.Equals("Ultra"))
+		if (selected.Equals(LanguageManager.GetText("GUI_ultra")))
 			newQualitySetting = 4;
-		else if (selected.Equals("High"))
+		else if (selected.Equals(LanguageManager.GetText("GUI_high")))
 			newQualitySetting = 3;
-        else if (selected.Equals("Normal"))
+        else if (selected.Equals(LanguageManager.GetText("GUI_normal")))
 			newQualitySetting = 2;
-		else if (selected.Equals("Medium"))
+		else if (selected.Equals(LanguageManager.GetText("GUI_medium")))
 			newQualitySetting = 1;
-		else if (selected.Equals("Low"))
+		else if (selected.Equals(LanguageManager.GetText("GUI_low")))
 			newQualitySetting = 0;
 	}
 	
